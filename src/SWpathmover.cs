@@ -1,0 +1,30 @@
+using Boo.Lang.Runtime;
+using System;
+using UnityEngine;
+
+[System.Serializable]
+public class SWpathmover : MonoBehaviour
+{
+	public GameObject path;
+
+	public GameObject Player;
+
+	public hoMove PlayerHoMove;
+
+	public SWpathmover()
+	{
+	}
+
+	public virtual void Start()
+	{
+		((UnityEngine.Object)path).name = RuntimeServices.op_Addition("RuntimePath@", DateTime.Now.TimeOfDay);
+		WaypointManager.AddPath(path);
+		PlayerHoMove.SetPath(WaypointManager.Paths[((UnityEngine.Object)path).name]);
+        WaypointManager.AddPath(path);
+        Player.SendMessage("StartMove");
+    }
+
+	public virtual void Main()
+	{
+	}
+}

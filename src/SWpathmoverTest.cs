@@ -1,0 +1,100 @@
+using Boo.Lang.Runtime;
+using System;
+using System.Collections;
+using UnityEngine;
+
+[System.Serializable]
+public class SWpathmoverTest : MonoBehaviour
+{
+	public GameObject path;
+
+	public GameObject PlayerMover;
+
+	public hoMove PlayerHoMove = null;
+
+	public bool OnPath;
+
+	public bool SetSpeed;
+
+	public float startSpeedTime;
+
+	public float StartSpeed;
+
+	public float Speed;
+
+	public bool GameOverTrue;
+
+	public bool Disqulfied;
+
+	public SWpathmoverTest()
+	{
+	}
+
+	public virtual void Start()
+	{
+		CreatePath(path);
+	}
+
+	public virtual void CreatePath(GameObject PathParent)
+	{
+		((UnityEngine.Object)PathParent).name = RuntimeServices.op_Addition(RuntimeServices.op_Addition(((UnityEngine.Object)PathParent).name, "@"), DateTime.Now.TimeOfDay);
+
+		WaypointManager.AddPath(PathParent);
+
+        PlayerHoMove.SetPath(WaypointManager.Paths[((UnityEngine.Object)PathParent).name]);
+
+        ResetSpeed();
+
+        OnPath = true;
+    }
+
+	public virtual void NextRoadPath()
+	{
+	}
+
+	public virtual void ResetSpeed()
+	{
+        PlayerHoMove.ChangeSpeed(0.01f);
+		Speed = 0.01f;
+		startSpeedTime = UnityEngine.Time.time;
+        SetSpeed = true;
+    }
+
+	public virtual void SpeedNutralStart()
+	{
+		Speed = (float)Mathf.SmoothStep(0.01f, StartSpeed, (UnityEngine.Time.time - startSpeedTime) / 2);
+		PlayerHoMove.ChangeSpeed((float)Mathf.SmoothStep(0.01f, StartSpeed, (UnityEngine.Time.time - startSpeedTime) / 2));
+		if (Speed == StartSpeed)
+		{
+			SetSpeed = false;
+		}
+	}
+
+	public virtual void Update()
+	{
+		if (OnPath && SetSpeed)
+		{
+			SpeedNutralStart();
+		}
+		if (Disqulfied)
+		{
+			StartCoroutine(GameOver());
+		}
+	}
+
+	public virtual IEnumerator GameOver()
+	{
+		if (!GameOverTrue)
+		{
+			GameOverTrue = true;
+			OnPath = false;
+			PlayerHoMove.Pause();
+			yield return new WaitForSeconds((float)2);
+			PlayerHoMove.Resume();
+			ResetSpeed();
+			Disqulfied = false;
+			GameOverTrue = false;
+			OnPath = true;
+		}
+	}
+}
