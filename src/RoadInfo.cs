@@ -552,6 +552,7 @@ public class RoadInfo : MonoBehaviour
 			{
 				SpawnRampGroup = true;
 			}
+			SpawnRampsFixedPosition = SpawnRampsFixedPositionTrue;
 			if ((SpawnRampJumpTrue && SpawnRampGroupTrue)) 
 			{
 				if (!(UnityEngine.Random.value <= 0.5f)) 
