@@ -1,5 +1,5 @@
 // The start: hosts a scene as Unity would. Reads commands from standard input, a line at a time,
-// runs one second of frames after each, and prints one line of state.
+// runs one second of frames after each, and prints one line of state (with the rider's highest point in that second).
 using System;
 using System.Globalization;
 using System.Linq;
@@ -31,9 +31,13 @@ public static class Program
 		string line;
 		while ((line = Console.ReadLine ()) != null) {
 			Command (scene, line.Trim ());
-			for (int frame = 0; frame < FramesPerSecond; frame++)
+			float peak = 0;
+			for (int frame = 0; frame < FramesPerSecond; frame++) {
 				Host.Frame (1f / FramesPerSecond);
-			Console.WriteLine (State (scene));
+				if (scene is PathManagerMy pm)
+					peak = Math.Max (peak, pm.character.transform.localPosition.y);
+			}
+			Console.WriteLine (State (scene, peak));
 		}
 	}
 
@@ -68,15 +72,15 @@ public static class Program
 		}
 	}
 
-	static string State (MonoBehaviour scene)
+	static string State (MonoBehaviour scene, float peak)
 	{
 		var f = CultureInfo.InvariantCulture;
 		if (scene is PathManagerMy pm) {
 			int[] counts = Scene.Counts (pm);
-			return string.Format (f, "t={0:0.00} lane={1} speed={2:0.00} distance={3} height={4:0.00} jumping={5} sliding={6} falling={7} roads={8} terrain={9} firstPerson={10} camera={11} obstacles={12} coins={13} perks={14} ramps={15}",
+			return string.Format (f, "t={0:0.00} at={17} lane={1} speed={2:0.00} distance={3} height={4:0.00} peak={16:0.00} jumping={5} sliding={6} falling={7} roads={8} terrain={9} firstPerson={10} camera={11} obstacles={12} coins={13} perks={14} ramps={15}",
 				Time.time, pm.PathNumber, pm.Speed, pm.LevelDistanceInt, pm.character.transform.localPosition.y, pm.Jumping, pm.Sliding, pm.Falling,
 				string.Join (",", Scene.Roads (pm).Select (r => r.name.Replace ("(Clone)", ""))), pm.TerrainChoice, pm.InFirstPersonView,
-				pm.CameraMainGO.transform.localPosition, counts [0], counts [1], counts [2], counts [3]);
+				pm.CameraMainGO.transform.localPosition, counts [0], counts [1], counts [2], counts [3], peak, pm.Player.transform.position);
 		}
 		hoMove move = scene is SWpathmoverTest test ? test.PlayerHoMove : ((SWpathmover)scene).PlayerHoMove;
 		return string.Format (f, "t={0:0.00} position={1} speed={2:0.00}", Time.time, move.transform.position, move.speed);

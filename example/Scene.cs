@@ -161,7 +161,7 @@ public static class Scene
 		return Enumerable.Range (0, go.transform.childCount).Select (go.transform.GetChild).ToArray ();
 	}
 
-	// Road i: three lanes (path 1 on the right, 3 on the left), 60 long; turn roads (25 to 29, 43 to 54) bend 30 degrees.
+	// Road i: three lanes (path 1 on the right, 3 on the left), 60 long, each a path from its start to its end and on; turn roads (25 to 29, 43 to 54) bend 30 degrees.
 	static GameObject Road (int i, GameObject cc, PathManagerMy pm, Dictionary<string, GameObject> pooled, Texture[] grounds, Texture[] terrains)
 	{
 		float turn = (i >= 25 && i <= 29) || (i >= 43 && i <= 54) ? 30 : 0;
@@ -174,7 +174,7 @@ public static class Scene
 		road.Tunnel = i == 17;
 		GameObject[] paths = new GameObject[3];
 		for (int lane = 1; lane <= 3; lane++)
-			paths [lane - 1] = Points ("points0" + lane, go, turn, 4 - 2 * lane, 0, 10, 20, 30, 40, 50, 60, 66);
+			paths [lane - 1] = Points ("points0" + lane, go, turn, 4 - 2 * lane, 0, Length, Length + 6);
 		road.Path01 = paths [0];
 		road.Path02 = paths [1];
 		road.Path03 = paths [2];
