@@ -42,7 +42,7 @@ public static class Program
 	}
 
 	// Keys and swipes for the device; any other word, with an optional number, broadcast as the game's triggers send it.
-	static void Command (MonoBehaviour scene, string line)
+	public static void Command (MonoBehaviour scene, string line)
 	{
 		string[] words = line.Split (' ', StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0)
