@@ -33,21 +33,20 @@ namespace UnityEngine
 			WaypointManager.Paths.Clear ();
 		}
 
-		// One frame: time moves on, Start then Update on the active scripts, then the coroutines, then the tweens.
+		// One frame: time moves on, Start on the scripts that have not started, Update on the active ones, then the coroutines, then the tweens.
 		public static void Frame (float deltaTime)
 		{
 			frameCount++;
 			Time.deltaTime = deltaTime;
 			Time.time += deltaTime;
-			foreach (MonoBehaviour b in Behaviours ().ToList ()) {
-				if (!b.enabled || !b.gameObject.activeInHierarchy)
-					continue;
-				if (!b.started) {
-					b.started = true;
-					Call (b, "Start", null);
-				}
-				Call (b, "Update", null);
+			List<MonoBehaviour> active = Behaviours ().Where (b => b.enabled && b.gameObject.activeInHierarchy).ToList ();
+			foreach (MonoBehaviour b in active.Where (b => !b.started)) {
+				b.started = true;
+				Call (b, "Start", null);
 			}
+			foreach (MonoBehaviour b in active)
+				if (b.enabled && b.gameObject.activeInHierarchy)
+					Call (b, "Update", null);
 			foreach (Coroutine c in Coroutines.ToList ()) {
 				if (!c.owner.gameObject.activeInHierarchy)
 					Coroutines.Remove (c);
