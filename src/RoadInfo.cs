@@ -868,13 +868,9 @@ public class RoadInfo : MonoBehaviour
 				SpawnPointsArrayNumbers.RemoveAt(SpawnPick01);
 				SpawnLength01 = SpawnPointsArrayNumbers.length;
 				SpawnPick01 = UnityEngine.Random.Range(0, SpawnLength01);
-				if (SpawnLength01 > SpawnPickArray) 
+				if (SpawnLength01 > 0) 
 				{
 					SpawnPickArray = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(SpawnPointsArrayNumbers[SpawnPick01]);
-				}
-				if (SpawnPickArray >= SpawnLength01) 
-				{
-					SpawnPickArray = 0;
 				}
 				Position02 = SpawnPointsArray[SpawnPickArray].transform.position;
 				rotation = SpawnPointsArray[SpawnPickArray].transform.rotation;

@@ -34,10 +34,18 @@ public class RoadInfoTests
 	[InlineData (2, 1)]
 	[InlineData (3, 2)]
 	[InlineData (6, 3)]
-	public void DifficultyPlacesMoreObstaclesAtAGroup (int difficulty, int obstacles)
+	public void DifficultyPlacesMoreObstaclesAtAGroupEachAtItsOwnPoint (int difficulty, int obstacles)
 	{
-		RoadInfo road = Play.Road (Play.Start (difficulty), 0);
-		Assert.Equal (obstacles, Added (road, road.SpawnFromPointsPosition (road.PositionsParent04), Obstacles));
+		PathManagerMy pm = Play.Start (difficulty);
+		pm.OnPath = false;
+		RoadInfo road = Play.Road (pm, 0);
+		Play.Seconds (1);
+		for (int i = 0; i < 10; i++) {
+			int before = road.transform.childCount;
+			Assert.Equal (obstacles, Added (road, road.SpawnFromPointsPosition (road.PositionsParent04), Obstacles));
+			var points = Enumerable.Range (before, road.transform.childCount - before).Select (c => road.transform.GetChild (c).position.x);
+			Assert.Equal (obstacles, points.Distinct ().Count ());
+		}
 	}
 
 	[Fact]

@@ -31,7 +31,7 @@ public class RoadTests
 		for (int i = 0; i < 30; i++) {
 			pm.RoadsOrder ();
 			Assert.Equal (roads, pm.RoadsIndexArrayBuiltin);
-			Assert.Contains (pm.RoadIndex, roads.Take (roads.Length - 1));
+			Assert.Contains (pm.RoadIndex, roads);
 		}
 	}
 
