@@ -141,7 +141,7 @@ namespace UnityEngine
 			for (Type t = from.GetType (); t != typeof(Component); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)) {
 					Type ft = f.FieldType;
-					if (f.IsNotSerialized || !(ft.IsValueType || ft == typeof(string) || ft.IsArray || typeof(Object).IsAssignableFrom (ft)))
+					if (f.IsDefined (typeof(NonSerializedAttribute)) || !(ft.IsValueType || ft == typeof(string) || ft.IsArray || typeof(Object).IsAssignableFrom (ft)))
 						continue;
 					object value = f.GetValue (from);
 					if (value is System.Array array) {
