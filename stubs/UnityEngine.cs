@@ -10,8 +10,8 @@ using System.Reflection;
 namespace UnityEngine
 {
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-	public enum KeyCode { LeftArrow, RightArrow, UpArrow, DownArrow }
+	public enum TouchPhase { Began, Moved, Ended }
+	public enum KeyCode { LeftArrow, RightArrow }
 
 	// What Unity itself does between frames: the objects of the scene, Start, Update, coroutines.
 	public static class Host
@@ -233,11 +233,6 @@ namespace UnityEngine
 				Host.Call (b, methodName, value);
 		}
 
-		public void SendMessage (string methodName, SendMessageOptions options)
-		{
-			SendMessage (methodName, null, options);
-		}
-
 		public void BroadcastMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 		{
 			SendMessage (methodName, value, options);
@@ -268,11 +263,6 @@ namespace UnityEngine
 		public Component GetComponent (string type)
 		{
 			return gameObject.GetComponent (type);
-		}
-
-		public void SendMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			gameObject.SendMessage (methodName, value, options);
 		}
 
 		public void BroadcastMessage (string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
