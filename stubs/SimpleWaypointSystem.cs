@@ -65,8 +65,7 @@ public class hoMove : MonoBehaviour
 		while (moving && step > 0 && currentPoint < pathContainer.waypoints.Length - 1) {
 			Vector3 target = pathContainer.waypoints [currentPoint + 1].position;
 			Vector3 way = target - transform.position;
-			if (way.sqrMagnitude > 0)
-				transform.LookAt (target);
+			transform.LookAt (target);
 			if (way.magnitude > step) {
 				transform.position = transform.position + way / way.magnitude * step;
 				step = 0;

@@ -64,8 +64,8 @@ namespace UnityEngine
 			return Objects.SelectMany (o => o.components).OfType<MonoBehaviour> ();
 		}
 
-		// Calls the method of that name on the script, if it has one; one that returns IEnumerator runs as a coroutine.
-		public static bool Call (Component c, string name, object arg, bool withArg = false)
+		// Calls the method of that name on the script, if it has one; one that returns IEnumerator runs as a coroutine, which is returned.
+		public static Coroutine Call (Component c, string name, object arg)
 		{
 			Type type = c.GetType ();
 			if (!methods.TryGetValue ((type, name), out MethodInfo m)) {
@@ -73,13 +73,11 @@ namespace UnityEngine
 				methods [(type, name)] = m;
 			}
 			if (m == null)
-				return false;
+				return null;
 			ParameterInfo[] p = m.GetParameters ();
 			object[] args = p.Length == 0 ? null : new object[] { arg == null || p [0].ParameterType.IsInstanceOfType (arg) ? arg : Convert.ChangeType (arg, p [0].ParameterType) };
 			object result = m.Invoke (c, args);
-			if (result is IEnumerator routine && c is MonoBehaviour b)
-				b.StartCoroutine (routine);
-			return true;
+			return result is IEnumerator routine && c is MonoBehaviour b ? b.StartCoroutine (routine) : null;
 		}
 	}
 
@@ -241,10 +239,6 @@ namespace UnityEngine
 					child.gameObject.BroadcastMessage (methodName, value, options);
 		}
 
-		public void BroadcastMessage (string methodName, SendMessageOptions options)
-		{
-			BroadcastMessage (methodName, null, options);
-		}
 	}
 
 	public class Component : Object
@@ -307,9 +301,7 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine (string methodName)
 		{
-			MethodInfo m = GetType ().GetMethod (methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-			object result = m.Invoke (this, null);
-			return result is IEnumerator routine ? StartCoroutine (routine) : new Coroutine { done = true };
+			return Host.Call (this, methodName, null) ?? new Coroutine { done = true };
 		}
 	}
 
