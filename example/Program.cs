@@ -28,6 +28,7 @@ public static class Program
 				throw new ArgumentException ("unknown option " + args [i]);
 		}
 		MonoBehaviour scene = mover || moverTest ? Scene.BuildMover (moverTest) : Scene.Build (difficulty, desert, testRoad);
+		Host.Frame (1f / FramesPerSecond);
 		string line;
 		while ((line = Console.ReadLine ()) != null) {
 			Command (scene, line.Trim ());
