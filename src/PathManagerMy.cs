@@ -28,7 +28,7 @@ public partial class PathManagerMy : MonoBehaviour
 		
 		RoadsIndexLength = RoadsIndexArray.length;
 		
-		RoadPick = (Random.Range (0, (RoadsIndexLength - 1)));
+		RoadPick = (Random.Range (0, RoadsIndexLength));
 		RoadsIndexPick = ((int)(RoadsIndexArray [RoadPick]));
 		
 		if (RoadsIndexLength == 1)
@@ -446,6 +446,8 @@ public partial class PathManagerMy : MonoBehaviour
 				{
 					FirstFingerPos = (Vector2)touche.position;
 					LastFingerPos = (Vector2)touche.position;
+					swipeDistanceX = 0;
+					swipeDistanceY = 0;
 				}
 				if (touche.phase == TouchPhase.Moved) 
 				{

@@ -1177,7 +1177,7 @@ public class RoadInfo : MonoBehaviour
 				{
 					PoolManager.Pools["RampJump"].Spawn(RampJump.transform, Position01, rotation, transform);
 				}
-				if ((TwoRampsAtPointsPosition && !(UnityEngine.Random.value <= 0.5f))) 
+				if ((TwoRampsAtPointsPosition && SpawnLength01 > 1 && !(UnityEngine.Random.value <= 0.5f))) 
 				{
 					SpawnPointsArrayNumbers.RemoveAt(SpawnPick01);
 					SpawnLength01 = SpawnPointsArrayNumbers.length;

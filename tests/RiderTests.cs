@@ -48,6 +48,12 @@ public class RiderTests
 		Play.Seconds (1.5f);
 		Press (pm, "swipe-down");
 		Assert.True (pm.Sliding);
+		Play.Seconds (1.5f);
+		foreach (TouchPhase phase in new[] { TouchPhase.Began, TouchPhase.Ended }) {
+			Input.touches = new[] { new Touch { phase = phase, position = new Vector2 (200, 200) } };
+			Host.Frame (1f / 60);
+		}
+		Assert.False (pm.Sliding || pm.Jumping);
 	}
 
 	[Fact]

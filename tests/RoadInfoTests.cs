@@ -143,12 +143,19 @@ public class RoadInfoTests
 	[Fact]
 	public void RampsStandAtEveryPointWhenFixedElseAtOne ()
 	{
-		RoadInfo road = Play.Road (Play.Start (), 0);
+		PathManagerMy pm = Play.Start ();
+		pm.OnPath = false;
+		RoadInfo road = Play.Road (pm, 0);
 		road.SpawnRampGroupTrue = road.InfrequentRamp = road.TwoRampsAtPointsPosition = false;
 		road.SpawnRampsFixedPositionTrue = true;
 		Assert.Equal (3, Added (road, road.PlaceObsticals (), "RampJump"));
 		road.SpawnRampsFixedPositionTrue = false;
 		Assert.Equal (1, Added (road, road.PlaceObsticals (), "RampJump"));
+		road.TwoRampsAtPointsPosition = true;
+		Transform points = road.RampPointsParentClimber.transform.GetChild (0);
+		points.GetChild (2).parent = points.GetChild (1).parent = road.transform;
+		for (int i = 0; i < 8; i++)
+			Assert.Equal (1, Added (road, road.PlaceObsticals (), "RampJump"));
 	}
 
 	[Fact]

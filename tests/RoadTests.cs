@@ -28,11 +28,14 @@ public class RoadTests
 	public void RoadsOrderPicksFromTheDifficultyList (int difficulty, int[] roads)
 	{
 		PathManagerMy pm = Scene.Build (difficulty, false, -1);
-		for (int i = 0; i < 30; i++) {
+		var picked = new System.Collections.Generic.HashSet<int> ();
+		for (int i = 0; i < 300; i++) {
 			pm.RoadsOrder ();
 			Assert.Equal (roads, pm.RoadsIndexArrayBuiltin);
 			Assert.Contains (pm.RoadIndex, roads);
+			picked.Add (pm.RoadIndex);
 		}
+		Assert.Equal (roads.Length, picked.Count);
 	}
 
 	[Fact]
