@@ -58,7 +58,7 @@ public static class Program
 		}
 		object value = null;
 		if (words.Length > 1)
-			value = int.TryParse (words [1], out int number) ? number : float.Parse (words [1], CultureInfo.InvariantCulture);
+			value = int.TryParse (words [1], out int number) ? (object)number : float.Parse (words [1], CultureInfo.InvariantCulture);
 		scene.BroadcastMessage (words [0], value, SendMessageOptions.DontRequireReceiver);
 	}
 
