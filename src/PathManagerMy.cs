@@ -39,7 +39,7 @@ public partial class PathManagerMy : MonoBehaviour
 		if (ChangingTerrain) 
 			RoadIndex = 17;
 		
-		RoadsIndexArrayBuiltin = (int[])((int[])(RoadsIndexArray.ToBuiltin (typeof(int))));
+		RoadsIndexArrayBuiltin = (int[])RoadsIndexArray.ToBuiltin (typeof(int));
 		
 		if (DesertLevel) 
 			RoadIndex = Random.Range (41, 57);
@@ -215,7 +215,7 @@ public partial class PathManagerMy : MonoBehaviour
 	public virtual void  RoadsList (GameObject NewRoad)
 	{
 		RoadsArray.Add (NewRoad);
-		RoadsArrayBuiltin = (GameObject[])((GameObject[])(RoadsArray.ToBuiltin (typeof(GameObject))));
+		RoadsArrayBuiltin = (GameObject[])RoadsArray.ToBuiltin (typeof(GameObject));
 		
 		if (SplitSingleCount == -2) {
 			
@@ -444,14 +444,14 @@ public partial class PathManagerMy : MonoBehaviour
 			{
 				if (touche.phase == TouchPhase.Began) 
 				{
-					FirstFingerPos = (Vector2)touche.position;
-					LastFingerPos = (Vector2)touche.position;
+					FirstFingerPos = touche.position;
+					LastFingerPos = touche.position;
 					swipeDistanceX = 0;
 					swipeDistanceY = 0;
 				}
 				if (touche.phase == TouchPhase.Moved) 
 				{
-					FirstFingerPos = (Vector2)touche.position;
+					FirstFingerPos = touche.position;
 					swipeDistanceX = Mathf.Abs (LastFingerPos.x - FirstFingerPos.x);
 					swipeDistanceY = Mathf.Abs (LastFingerPos.y - FirstFingerPos.y);
 				}
@@ -655,7 +655,7 @@ public partial class PathManagerMy : MonoBehaviour
 						Cgravity = 30;
 						
 						character.transform.position = new Vector3 (character.transform.position.x, Player.transform.position.y, character.transform.position.z);
-						character.transform.position = (Vector3)Player.transform.position;
+						character.transform.position = Player.transform.position;
 						character.transform.rotation = Player.transform.rotation;
 						
 						StartCoroutine (JumpEndAnimation ());
@@ -687,12 +687,12 @@ public partial class PathManagerMy : MonoBehaviour
 			StartCoroutine (PlaySlideSound ());
 			PlayerMesh.GetComponent<Animation> ().CrossFade ("Slide");
 			ShadowSpriteAnimation.SlidePlay ();
-			PlayerCollider.center = (Vector3)(new Vector3 (0, 0, oldCenter.z));
-			PlayerCollider.size = (Vector3)(new Vector3 (oldSize.x, oldSize.y / 5, oldSize.z));
+			PlayerCollider.center = new Vector3 (0, 0, oldCenter.z);
+			PlayerCollider.size = new Vector3 (oldSize.x, oldSize.y / 5, oldSize.z);
 			yield return new WaitForSeconds (1.0f);
 			Sliding = false;
-			PlayerCollider.center = (Vector3)(new Vector3 (0, oldCenter.y, oldCenter.z));
-			PlayerCollider.size = (Vector3)(new Vector3 (oldSize.x, oldSize.y, oldSize.z));
+			PlayerCollider.center = new Vector3 (0, oldCenter.y, oldCenter.z);
+			PlayerCollider.size = new Vector3 (oldSize.x, oldSize.y, oldSize.z);
 			AnimationRideFast ();
 			yield return new WaitForSeconds (1.0f);
 			ParticlesDust.SetActive (false);

@@ -173,8 +173,7 @@ public class RoadInfo : MonoBehaviour
 	
 	public virtual void StartSettings()
 	{
-		bool True = true;
-		if (gameObject.activeInHierarchy == True) 
+		if (gameObject.activeInHierarchy) 
 		{
 			if (PManager == null) 
 			{
@@ -1501,7 +1500,7 @@ public class RoadInfo : MonoBehaviour
 				for (int i = 0; i < collection.Length; i++)
 				{
 					float curDistance = (collection[i].position - point).sqrMagnitude;
-					if (!System.Convert.ToBoolean(curDistance >= distance)) 
+					if (!(curDistance >= distance)) 
 					{
 						candidate = collection[i];
 						ClosestIndex = i;

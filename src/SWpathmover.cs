@@ -17,9 +17,9 @@ public class SWpathmover : MonoBehaviour
 
 	public virtual void Start()
 	{
-		((UnityEngine.Object)path).name = RuntimeServices.op_Addition("RuntimePath@", DateTime.Now.TimeOfDay);
+		path.name = RuntimeServices.op_Addition("RuntimePath@", DateTime.Now.TimeOfDay);
 		WaypointManager.AddPath(path);
-		PlayerHoMove.SetPath(WaypointManager.Paths[((UnityEngine.Object)path).name]);
+		PlayerHoMove.SetPath(WaypointManager.Paths[path.name]);
         WaypointManager.AddPath(path);
         Player.SendMessage("StartMove");
     }

@@ -37,11 +37,11 @@ public class SWpathmoverTest : MonoBehaviour
 
 	public virtual void CreatePath(GameObject PathParent)
 	{
-		((UnityEngine.Object)PathParent).name = RuntimeServices.op_Addition(RuntimeServices.op_Addition(((UnityEngine.Object)PathParent).name, "@"), DateTime.Now.TimeOfDay);
+		PathParent.name = RuntimeServices.op_Addition(RuntimeServices.op_Addition(PathParent.name, "@"), DateTime.Now.TimeOfDay);
 
 		WaypointManager.AddPath(PathParent);
 
-        PlayerHoMove.SetPath(WaypointManager.Paths[((UnityEngine.Object)PathParent).name]);
+        PlayerHoMove.SetPath(WaypointManager.Paths[PathParent.name]);
 
         ResetSpeed();
 
@@ -62,8 +62,8 @@ public class SWpathmoverTest : MonoBehaviour
 
 	public virtual void SpeedNutralStart()
 	{
-		Speed = (float)Mathf.SmoothStep(0.01f, StartSpeed, (UnityEngine.Time.time - startSpeedTime) / 2);
-		PlayerHoMove.ChangeSpeed((float)Mathf.SmoothStep(0.01f, StartSpeed, (UnityEngine.Time.time - startSpeedTime) / 2));
+		Speed = Mathf.SmoothStep(0.01f, StartSpeed, (UnityEngine.Time.time - startSpeedTime) / 2);
+		PlayerHoMove.ChangeSpeed(Mathf.SmoothStep(0.01f, StartSpeed, (UnityEngine.Time.time - startSpeedTime) / 2));
 		if (Speed == StartSpeed)
 		{
 			SetSpeed = false;
@@ -89,7 +89,7 @@ public class SWpathmoverTest : MonoBehaviour
 			GameOverTrue = true;
 			OnPath = false;
 			PlayerHoMove.Pause();
-			yield return new WaitForSeconds((float)2);
+			yield return new WaitForSeconds(2);
 			PlayerHoMove.Resume();
 			ResetSpeed();
 			Disqulfied = false;
