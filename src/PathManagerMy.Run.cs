@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 
 public partial class PathManagerMy
 {
@@ -168,7 +167,7 @@ public partial class PathManagerMy
 	public virtual IEnumerator  CreatePath (GameObject PathParent)
 	{
 		PathParent.transform.GetChild (0).position = Player.transform.position;
-		PathParent.name = RuntimeServices.op_Addition (RuntimeServices.op_Addition (PathParent.name, "@"), DateTime.Now.TimeOfDay);
+		PathParent.name = PathParent.name + "@" + DateTime.Now.TimeOfDay;
 		
 		WaypointManager.AddPath (PathParent);
 		

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UnityScript.Lang;
 using Array = UnityScript.Lang.Array;
 
 [Serializable]
@@ -704,9 +703,9 @@ public class RoadInfo : MonoBehaviour
 				SpawnPointsArrayNumbers[i] = i;
 				i++;
 			}
-			SpawnLength01 = Extensions.get_length(SpawnPointsArray);
+			SpawnLength01 = SpawnPointsArray.Length;
 			SpawnPick01 = UnityEngine.Random.Range(0, SpawnLength01);
-			SpawnPickArray = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(SpawnPointsArrayNumbers[SpawnPick01]);
+			SpawnPickArray = (int)SpawnPointsArrayNumbers[SpawnPick01];
 			Position01 = SpawnPointsArray[SpawnPickArray].transform.position;
 			Quaternion rotation = SpawnPointsArray[SpawnPickArray].transform.rotation;
 			SelectObsticle = UnityEngine.Random.Range(1, 4);
@@ -869,7 +868,7 @@ public class RoadInfo : MonoBehaviour
 				SpawnPick01 = UnityEngine.Random.Range(0, SpawnLength01);
 				if (SpawnLength01 > 0) 
 				{
-					SpawnPickArray = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(SpawnPointsArrayNumbers[SpawnPick01]);
+					SpawnPickArray = (int)SpawnPointsArrayNumbers[SpawnPick01];
 				}
 				Position02 = SpawnPointsArray[SpawnPickArray].transform.position;
 				rotation = SpawnPointsArray[SpawnPickArray].transform.rotation;
@@ -979,7 +978,7 @@ public class RoadInfo : MonoBehaviour
 				SpawnPick01 = UnityEngine.Random.Range(0, SpawnLength01);
 				if (SpawnLength01 > 0) 
 				{
-					SpawnPickArray = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(SpawnPointsArrayNumbers[SpawnPick01]);
+					SpawnPickArray = (int)SpawnPointsArrayNumbers[SpawnPick01];
 					Position02 = SpawnPointsArray[SpawnPickArray].transform.position;
 					rotation = SpawnPointsArray[SpawnPickArray].transform.rotation;
 					if (SpawnPointsParent == PositionsParent04) 
@@ -1089,9 +1088,9 @@ public class RoadInfo : MonoBehaviour
 				SpawnPointsArray[i] = SpawnPointsParent.transform.GetChild(i).transform;
 				SpawnPointsArrayNumbers[i] = i;
 			}
-			SpawnLength01 = Extensions.get_length(SpawnPointsArray);
+			SpawnLength01 = SpawnPointsArray.Length;
 			SpawnPick01 = UnityEngine.Random.Range(0, SpawnLength01);
-			SpawnPickArray = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(SpawnPointsArrayNumbers[SpawnPick01]);
+			SpawnPickArray = (int)SpawnPointsArrayNumbers[SpawnPick01];
 			Position01 = SpawnPointsArray[SpawnPickArray].transform.position;
 			Quaternion rotation = SpawnPointsArray[SpawnPickArray].transform.rotation;
 			SelectPerk = UnityEngine.Random.Range(1, 6);
@@ -1143,13 +1142,13 @@ public class RoadInfo : MonoBehaviour
 				SpawnPointsArrayNumbers[i] = i;
 				i++;
 			}
-			SpawnLength01 = Extensions.get_length(SpawnPointsArray);
+			SpawnLength01 = SpawnPointsArray.Length;
 			SpawnPick01 = UnityEngine.Random.Range(0, SpawnLength01);
-			SpawnPickArray = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(SpawnPointsArrayNumbers[SpawnPick01]);
+			SpawnPickArray = (int)SpawnPointsArrayNumbers[SpawnPick01];
 			if (SpawnRampsFixedPosition) 
 			{
 				int j = 0;
-				while (j < Extensions.get_length(SpawnPointsArray))
+				while (j < SpawnPointsArray.Length)
 				{
 					Position01 = SpawnPointsArray[j].transform.position;
 					Quaternion rotation = SpawnPointsArray[j].transform.rotation;
@@ -1181,7 +1180,7 @@ public class RoadInfo : MonoBehaviour
 					SpawnPointsArrayNumbers.RemoveAt(SpawnPick01);
 					SpawnLength01 = SpawnPointsArrayNumbers.length;
 					SpawnPick01 = UnityEngine.Random.Range(0, SpawnLength01);
-					SpawnPickArray = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(SpawnPointsArrayNumbers[SpawnPick01]);
+					SpawnPickArray = (int)SpawnPointsArrayNumbers[SpawnPick01];
 					Position02 = SpawnPointsArray[SpawnPickArray].transform.position;
 					rotation = SpawnPointsArray[SpawnPickArray].transform.rotation;
 					if (SelectRamp == 3) 

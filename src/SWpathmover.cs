@@ -1,4 +1,3 @@
-using Boo.Lang.Runtime;
 using System;
 using UnityEngine;
 
@@ -17,7 +16,7 @@ public class SWpathmover : MonoBehaviour
 
 	public virtual void Start()
 	{
-		path.name = RuntimeServices.op_Addition("RuntimePath@", DateTime.Now.TimeOfDay);
+		path.name = "RuntimePath@" + DateTime.Now.TimeOfDay;
 		WaypointManager.AddPath(path);
 		PlayerHoMove.SetPath(WaypointManager.Paths[path.name]);
         WaypointManager.AddPath(path);

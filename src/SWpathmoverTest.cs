@@ -1,4 +1,3 @@
-using Boo.Lang.Runtime;
 using System;
 using System.Collections;
 using UnityEngine;
@@ -37,7 +36,7 @@ public class SWpathmoverTest : MonoBehaviour
 
 	public virtual void CreatePath(GameObject PathParent)
 	{
-		PathParent.name = RuntimeServices.op_Addition(RuntimeServices.op_Addition(PathParent.name, "@"), DateTime.Now.TimeOfDay);
+		PathParent.name = PathParent.name + "@" + DateTime.Now.TimeOfDay;
 
 		WaypointManager.AddPath(PathParent);
 

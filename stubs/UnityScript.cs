@@ -1,5 +1,5 @@
 // Stand-in for UnityScript's runtime (Boo.Lang.Runtime and UnityScript.Lang), which the scripts,
-// converted from UnityScript, still call: its growable Array and the runtime's helpers.
+// converted from UnityScript, still call: its growable Array and the runtime's comparison of values.
 using System;
 using System.Collections.Generic;
 
@@ -72,37 +72,18 @@ namespace UnityScript.Lang
 			items.Clear ();
 		}
 	}
-
-	public static class Extensions
-	{
-		public static int get_length (System.Array array)
-		{
-			return array.Length;
-		}
-	}
 }
 
 namespace Boo.Lang.Runtime
 {
 	public static class RuntimeServices
 	{
-		// Joins as text.
-		public static string op_Addition (object left, object right)
-		{
-			return string.Concat (left, right);
-		}
-
 		// Compares values: numbers by their value, whatever their type.
 		public static bool EqualityOperator (object left, object right)
 		{
 			if (left is IConvertible && right is IConvertible && !(left is string) && !(right is string))
 				return Convert.ToDouble (left) == Convert.ToDouble (right);
 			return Equals (left, right);
-		}
-
-		public static int UnboxInt32 (object value)
-		{
-			return Convert.ToInt32 (value);
 		}
 	}
 }
