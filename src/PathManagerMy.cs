@@ -439,23 +439,22 @@ public partial class PathManagerMy : MonoBehaviour
 		// on mobile devices
 		if ((OnPath && !GameOverTrue)) {
 			
-			Touch[] touches = Input.touches;
-			foreach (Touch touche in touches) 
+			foreach (Touch touch in Input.touches) 
 			{
-				if (touche.phase == TouchPhase.Began) 
+				if (touch.phase == TouchPhase.Began) 
 				{
-					FirstFingerPos = touche.position;
-					LastFingerPos = touche.position;
+					FirstFingerPos = touch.position;
+					LastFingerPos = touch.position;
 					swipeDistanceX = 0;
 					swipeDistanceY = 0;
 				}
-				if (touche.phase == TouchPhase.Moved) 
+				if (touch.phase == TouchPhase.Moved) 
 				{
-					FirstFingerPos = touche.position;
+					FirstFingerPos = touch.position;
 					swipeDistanceX = Mathf.Abs (LastFingerPos.x - FirstFingerPos.x);
 					swipeDistanceY = Mathf.Abs (LastFingerPos.y - FirstFingerPos.y);
 				}
-				if (touche.phase == TouchPhase.Ended) 
+				if (touch.phase == TouchPhase.Ended) 
 				{
 					SwipeAngle = ((Mathf.Atan2 ((LastFingerPos.x - FirstFingerPos.x), (LastFingerPos.y - FirstFingerPos.y)) * 180) / Mathf.PI);
 					if (((((SwipeAngle > 60) && (SwipeAngle < 120)) && (swipeDistanceX > 40)) && PathNumber != 3)) 
