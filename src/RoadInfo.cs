@@ -1610,11 +1610,4 @@ public class RoadInfo : MonoBehaviour
 	public virtual void Main()
 	{
 	}
-	
-	
-	public RoadInfo()
-	{
-		SpawnPointsArrayNumbers = new Array();
-		SpawnPointsArrayArray = new Array();
-	}
 }

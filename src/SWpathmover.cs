@@ -10,10 +10,6 @@ public class SWpathmover : MonoBehaviour
 
 	public hoMove PlayerHoMove;
 
-	public SWpathmover()
-	{
-	}
-
 	public virtual void Start()
 	{
 		path.name = "RuntimePath@" + DateTime.Now.TimeOfDay;

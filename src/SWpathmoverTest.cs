@@ -25,10 +25,6 @@ public class SWpathmoverTest : MonoBehaviour
 
 	public bool Disqulfied;
 
-	public SWpathmoverTest()
-	{
-	}
-
 	public virtual void Start()
 	{
 		CreatePath(path);
