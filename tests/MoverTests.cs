@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 16 and 17: the waypoint movers.
+// The waypoint movers.
 public class MoverTests
 {
 	[Fact]

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Job 15: an obstacle's own behaviour (ObsticleTrigger).
+// An obstacle's own behaviour (ObsticleTrigger).
 public class ObstacleTests
 {
 	static ObsticleTrigger Spawn (string pool, out RoadInfo road)

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 12 to 14: the rider's controls, speed and distance, camera views.
+// The rider's controls, speed and distance, camera views.
 public class RiderTests
 {
 	static PathManagerMy Riding ()

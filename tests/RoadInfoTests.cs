@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 7 to 11: obstacles, coins, perks and gold, ramps, the road's look.
+// Obstacles, coins, perks and gold, ramps, the road's look.
 public class RoadInfoTests
 {
 	static readonly string[] Obstacles = { "Tree", "Cactus", "Rock", "TreeStamp", "TreeFloor", "TreeFloorDesert", "TreeSlideUnder", "Fence", "TreeFall", "PoleFall", "Animal" };

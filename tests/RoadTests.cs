@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-// Jobs 1 to 6: road choice, the road sequence, spawning, riding on, split roads, tunnels.
+// Road choice, the road sequence, spawning, riding on, split roads, tunnels.
 public class RoadTests
 {
 	static int Next (PathManagerMy pm)
