@@ -58,7 +58,7 @@ public class SWpathmoverTest : MonoBehaviour
 	public virtual void SpeedNutralStart()
 	{
 		Speed = Mathf.SmoothStep(0.01f, StartSpeed, (UnityEngine.Time.time - startSpeedTime) / 2);
-		PlayerHoMove.ChangeSpeed(Mathf.SmoothStep(0.01f, StartSpeed, (UnityEngine.Time.time - startSpeedTime) / 2));
+		PlayerHoMove.ChangeSpeed(Speed);
 		if (Speed == StartSpeed)
 		{
 			SetSpeed = false;
